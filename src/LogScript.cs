@@ -1,0 +1,8 @@
+using UnityEngine;
+
+using GameAnalyticsSDK;
+
+public class LogScript : MonoBehaviour
+{
+
+}
