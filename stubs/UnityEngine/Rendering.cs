@@ -33,7 +33,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material ownMaterial;
-        internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        // The colours set through property blocks, for the host's screen print.
+        public Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 
