@@ -125,7 +125,7 @@ public static class Program
                 if (part is Text && ((Text)part).text != "" && Visible((Text)part))
                     parts.Add("text \"" + ((Text)part).text.Replace("\n", "\\n") + "\" " + ((Text)part).color);
                 else if (part is Image && Visible((Image)part))
-                    parts.Add("sprite " + ((Image)part).sprite + " " + ((Image)part).color + " at " + ((Image)part).rectTransform.anchoredPosition + " size " + ((Image)part).rectTransform.sizeDelta);
+                    parts.Add("sprite " + ((Image)part).sprite + " " + ((Image)part).color + " at " + GraphicRaycaster.ScreenPosition(part.transform) + " size " + ((Image)part).rectTransform.sizeDelta);
                 else if (part is SpriteRenderer)
                     parts.Add("sprite " + ((SpriteRenderer)part).sprite);
                 else if (part is Renderer)

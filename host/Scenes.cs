@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using EZCameraShake;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The scenes of the game as the engine's editor would hold them, by build index: 0 Init, 14 the main game.
+// The scenes of the game as the engine's editor would hold them, by build index: 0 Init, 1 the missions
+// menu, 2..13 the mission levels, 14 the main game, 15 the shop.
 // Art is missing here: every sprite, mesh and texture is a blank placeholder with a name.
 public static class Scenes
 {
@@ -18,6 +20,10 @@ public static class Scenes
         World.Reset();
         if (buildIndex == 0)
             new GameObject("Init").AddComponent<Init>();
+        else if (buildIndex == 1)
+            MissionsMenu();
+        else if (buildIndex == 15)
+            Shop();
         else
             Game(buildIndex);
     }
@@ -184,6 +190,12 @@ public static class Scenes
         Zone("OutOfScreen", 2.5f, 50, 100);
         Zone("Finish", 4, 50, 100).tag = "Finish";
 
+        if (buildIndex != 14)
+        {
+            Mission(buildIndex - 1, missions, control, canvas);
+            return;
+        }
+
         // The main game: a task that a round never reaches, and a perfect height of 4.
         missions.TaskType_ = 0;
         missions.MissionCompleteScore_ = float.MaxValue;
@@ -213,5 +225,75 @@ public static class Scenes
         tutorial.TutorialImg = tutorialGO.GetComponent<Image>();
         tutorial.Tutorial_1 = new Sprite("Tutorial_1");
         tutorial.Tutorial_2 = new Sprite("Tutorial_2");
+    }
+
+    // The mission levels 1..12: task type (0 points, 1 perfects, 2 stack height, 3 one cake per tap landed
+    // on the middle of a belt cake), target, cakes on the belt, perfect height, whether the belt may stop.
+    static readonly int[,] MissionTable =
+    {
+        { 0, 100, 5, 4, 0 }, { 1, 2, 5, 3, 0 }, { 2, 6, 5, 4, 0 }, { 3, 2, 5, 4, 0 },
+        { 0, 250, 6, 4, 1 }, { 1, 3, 6, 4, 1 }, { 2, 8, 6, 4, 0 }, { 3, 3, 6, 4, 0 },
+        { 0, 400, 7, 5, 1 }, { 1, 4, 7, 4, 1 }, { 2, 10, 7, 4, 0 }, { 3, 4, 8, 4, 0 }
+    };
+
+    static readonly string[] TaskTexts = { "Score {0} points", "Make {0} perfect stacks of {1}", "Stack {0} cakes on one cake", "Drop {0} cakes right on the middle" };
+
+    static void Mission(int level, MissionsControl missions, GameControl control, Transform canvas)
+    {
+        missions.TaskType_ = MissionTable[level - 1, 0];
+        missions.MissionCompleteScore_ = MissionTable[level - 1, 1];
+        missions.MaxCakesSpawnCount_ = MissionTable[level - 1, 2];
+        missions.TallForPerfect_ = MissionTable[level - 1, 3];
+        missions.CanStop_ = MissionTable[level - 1, 4] == 1;
+        control.Task = Picture("Task", canvas, 0, 200, 800, 300, new Sprite("TaskPanel")).gameObject;
+        Label("TaskText", control.Task.transform, 0, 0, string.Format(TaskTexts[missions.TaskType_], missions.MissionCompleteScore_, missions.TallForPerfect_));
+        control.MissionsBut_2 = Button("Missions2", canvas, 0, -400, missions.gameObject, "BackBut", 1);
+        control.Confette = new GameObject("Confetti", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        control.CoinsReward = Label("CoinsReward", canvas, 0, 0);
+        control.CoinsReward.gameObject.SetActive(false);
+    }
+
+    static void MissionsMenu()
+    {
+        GameObject missionsGO = new GameObject("MissionsControl");
+        Transform canvas = Canvas();
+        MissionsControl missions = missionsGO.AddComponent<MissionsControl>();
+        missions.LockIcon = new Sprite("LockIcon");
+        missions.CompleteIcon = new Sprite("CompleteIcon");
+        missions.CheckMarks = new Image[12];
+        for (int i = 0; i < 12; i++)
+        {
+            GameObject button = Button("Level" + (i + 1), canvas, -300 + 300 * (i % 3), 500 - 250 * (i / 3), missionsGO, "ChangeLevel", i + 2);
+            missions.CheckMarks[i] = Picture("CheckMark" + (i + 1), button.transform, 60, 40, 40, 40, null);
+        }
+        missions.CompleteText = Label("CompleteText", canvas, 0, 800);
+        Button("Back", canvas, 0, -700, missionsGO, "BackBut", 14);
+    }
+
+    // A list of icons, 155 units apart, that the player drags sideways; only the first item is open at first.
+    static RectTransform List(string name, Transform canvas, float y, Sprite[] icons, string locked)
+    {
+        RectTransform list = Picture(name, Rect(name + "View", canvas, 0, y, 155, 150), 0, 0, 155 * icons.Length * 2, 150, new Sprite("Strip")).rectTransform;
+        for (int i = 0; i < icons.Length; i++)
+            Picture(name + "Item" + (i + 1), list, 155 * i, 0, 140, 140, i == 0 ? icons[0] : new Sprite(locked));
+        return list;
+    }
+
+    static void Shop()
+    {
+        Transform canvas = Canvas();
+        ShopScript shop = canvas.gameObject.AddComponent<ShopScript>();
+        new GameObject("EventSystem", typeof(EventSystem));
+        shop.CakeIcons = Sprites("CakeIcon", 12);
+        shop.TubeIcons = Sprites("TubeIcon", 8);
+        shop.AllCakes = List("ScrollCakes", canvas, 300, shop.CakeIcons, "LockedCake");
+        shop.AllTubes = List("ScrollTubes", canvas, -200, shop.TubeIcons, "LockedTube");
+        shop.Coins = Label("Coins", canvas, 400, 880);
+        shop.OpenCakes = Label("OpenCakes", canvas, -300, 450);
+        shop.OpenTubes = Label("OpenTubes", canvas, -300, -50);
+        shop.UpgBut = Button("Upgrade", canvas, -200, -500, canvas.gameObject, "UpgradeBut");
+        shop.UpgPrice = Label("Price", shop.UpgBut.transform, 0, -60);
+        shop.FreeUpgBut = Button("FreeUpgrade", canvas, 200, -500, canvas.gameObject, "ShowAd");
+        Button("Back", canvas, 0, -750, canvas.gameObject, "ChangeLevel", 14);
     }
 }

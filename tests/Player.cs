@@ -26,6 +26,16 @@ public static class Player
             .OrderByDescending(c => c.transform.position.x).FirstOrDefault();
     }
 
+    // One tap timed so that the cake lands on the middle of the next belt cake (task type 3).
+    public static void Drop()
+    {
+        while (NextEmptyCake() == null || NextEmptyCake().transform.position.x < -1.2f)
+            Program.Wait(1 / 60f);
+        Do("hold");
+        Do("release");
+        Do("wait 0.5");
+    }
+
     static int Falling()
     {
         return Engine.Objects.Count(go => go.name == "Cake" && go.GetComponent<CakeFromTube>() != null);
