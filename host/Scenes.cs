@@ -205,7 +205,8 @@ public static class Scenes
         control.ShopBut = Button("Shop", canvas, 300, -700, missionsGO, "BackBut", 15);
         control.VibrateButImg = Button("Vibrate", canvas, 400, 700, cameraGO, "VibrateBut").GetComponent<Image>();
         control.VibrateButImgs = new[] { new Sprite("VibrateOff"), new Sprite("VibrateOn") };
-        GameObject continueGO = Picture("Continue", canvas, 0, -150, 200, 100, new Sprite("ContinueButton")).gameObject;
+        GameObject continueGO = Button("Continue", canvas, 0, -150, cameraGO, "ContinueGame");
+        control.ContinueButGO = continueGO;
         continueGO.AddComponent<ContinueBut>().Slider = Picture("ContinueSlider", continueGO.transform, 0, 0, 238, 20, new Sprite("Slider")).rectTransform;
         continueGO.SetActive(false);
 

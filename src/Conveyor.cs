@@ -187,10 +187,10 @@ public class Conveyor : MonoBehaviour {
     }
     float easeOutQuart(float value1, float value2, float t)
     {
-       // This is quadratic ease-in despite the name: t squared, clamped to 0..1.
+       // Quartic ease-out: fast at first, slowing to the end; t clamped to 0..1.
        t = t < 0 ? 0 : t;
        t = t > 1 ? 1 : t;      
-       return value1+(value2 - value1)*(t * t);
+       return value1+(value2 - value1)*(1 - (1 - t) * (1 - t) * (1 - t) * (1 - t));
     }
     public IEnumerator ChangeBackGroundStaff()
     {

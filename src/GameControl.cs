@@ -142,6 +142,7 @@ public class GameControl : MonoBehaviour {
             ShopBut.SetActive(false);
             PlayBut.SetActive(false);
             MissionsBut.SetActive(false);
+            ContinueButGO.SetActive(false);
         }else if(GameCondition == 2)//LOSE SCREEN
         {
             GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "level0", Score);
@@ -157,6 +158,7 @@ public class GameControl : MonoBehaviour {
             ShopBut.SetActive(true);
 
             PlayBut.SetActive(true);
+            ContinueButGO.SetActive(true);
 
         }
 
@@ -428,6 +430,7 @@ public class GameControl : MonoBehaviour {
     public Text PlayButText;
 
     public GameObject ConveyorGO;
+    public GameObject ContinueButGO;
 
     public GameObject MissionsBut, MissionsBut_2;
     public GameObject ShopBut;

@@ -53,6 +53,7 @@ public class MissionsControl : MonoBehaviour
                 if(i < PlayerPrefs.GetInt("OpenedLevels", 0))
                 {
                     CheckMarks[i].sprite = CompleteIcon;
+                    CompleteLevels++;
                 }else if(i > PlayerPrefs.GetInt("OpenedLevels", 0))
                 {
                     CheckMarks[i].sprite = LockIcon;

@@ -47,8 +47,15 @@ public class GameTests
     {
         Player.Start();
         Player.Do("tap Play");
-        for (int i = 0; i < 3; i++)
-            Player.Stack(10);
+        Player.Stack(10);
+        RectTransform bar = Player.Find("LevelBar").GetComponent<RectTransform>();
+        while (bar.sizeDelta.x == 0)
+            Program.Wait(1 / 60f);
+        // The committed bar eases out: most of the way in the first third of its slide.
+        Program.Wait(6 / 60f);
+        Assert.True(bar.sizeDelta.x > 0.7f * Player.Find("WhiteLevelBar").GetComponent<RectTransform>().sizeDelta.x);
+        Player.Stack(10);
+        Player.Stack(10);
         Assert.Equal(1, PlayerPrefs.GetInt("Level", 1));
         Player.Do("wait 3");
         Assert.Equal(2, PlayerPrefs.GetInt("Level", 1));
@@ -142,5 +149,40 @@ public class GameTests
     {
         Player.Start();
         Assert.Contains("16.7 ms (60 fps)", Player.Do("wait 2"));
+    }
+
+    static void LoseAfterAStackOfFive()
+    {
+        Player.Do("tap Play");
+        Player.Stack(5);
+        Player.Do("wait 1");
+        Player.Do("hold");
+        Player.Do("wait 0.5");
+        Player.Do("release");
+    }
+
+    [Fact]
+    public void ContinuingWithinEightSecondsResumesTheRoundWithoutTheStackedCakes()
+    {
+        Player.Start();
+        LoseAfterAStackOfFive();
+        Assert.Contains("Continue", Player.Do("wait 1"));
+        string screen = Player.Do("tap Continue");
+        Assert.Equal(1, GameControl.GameCondition);
+        Assert.DoesNotContain("Continue", screen);
+        Assert.Empty(Engine.Objects.Where(go => go.GetComponent<CakeFromTube>() != null));
+        Player.Stack(4);
+        Assert.Equal(64 + 39, GameControl.Score);
+    }
+
+    [Fact]
+    public void WhenTheContinueBarRunsOutTheLevelsUnsavedPointsAreTakenBack()
+    {
+        Player.Start(("Score", 100));
+        LoseAfterAStackOfFive();
+        Assert.Equal(164, GameControl.Score);
+        Assert.DoesNotContain("Continue", Player.Do("wait 8.5"));
+        Assert.Equal(100, GameControl.Score);
+        Assert.Equal(100, PlayerPrefs.GetInt("Score"));
     }
 }

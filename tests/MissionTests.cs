@@ -54,6 +54,7 @@ public class MissionTests
         Player.Do("tap Missions2");
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal("CompleteIcon", Player.Find("CheckMark1").GetComponent<Image>().sprite.name);
+        Assert.Equal("1 / 12", Player.Text("CompleteText"));
     }
 
     [Fact]
