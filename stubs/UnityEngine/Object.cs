@@ -168,7 +168,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        internal virtual Component Copy() { return (Component)MemberwiseClone(); }
+        internal Component Copy() { return (Component)MemberwiseClone(); }
 
         // After a clone: references to parts of the original hierarchy point at the clone's own parts.
         internal void PointInside(Dictionary<Object, Object> map)
