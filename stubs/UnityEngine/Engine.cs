@@ -80,8 +80,8 @@ namespace UnityEngine
 
         public static void LoadScene(int buildIndex)
         {
-            foreach (GameObject go in objects.ToArray())
-                Gone(go);
+            foreach (GameObject go in objects)
+                go.destroyed = true;
             objects.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
