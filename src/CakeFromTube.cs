@@ -64,8 +64,8 @@ public class CakeFromTube : MonoBehaviour {
 
 
         Transform Powder = transform.Find("Powder");
-        Powder.localScale = new Vector3(1f, 1f, 1f) * ShopManager.CakeMeshes[ShopManager.CurCakesFromTubeMeashes].PowderScale;
-        Powder.localPosition = new Vector3(0, ShopManager.CakeMeshes[ShopManager.CurCakesFromTubeMeashes].YPowderOffset, 0.261f);
+        Powder.localScale = new Vector3(1f, 1f, 1f) * ShopManager.CakeMeshes[CakeMeshInd].PowderScale;
+        Powder.localPosition = new Vector3(0, ShopManager.CakeMeshes[CakeMeshInd].YPowderOffset, 0.261f);
         transform.Rotate(0, 0, 90);
     }
 

@@ -19,6 +19,8 @@ public class Conveyor : MonoBehaviour {
     public Image WhiteCompleteSlider;
     float prevScore;
     float levelScore;
+    // The part of levelScore that ScoreLine has already moved onto the solid bar.
+    float committedScore;
     public Image CurLevelCircle;
     public Image NextLevelCircle;
     public Text CurLevelText;
@@ -131,6 +133,7 @@ public class Conveyor : MonoBehaviour {
         if (GameControl.GameCondition == 1 && !CakesCrashed)
         {
             prevScore = GameControl.Score;
+            committedScore = levelScore;
             float t = 0;
             float StartX= CompleteSlider.rectTransform.sizeDelta.x;
             float EndX = WhiteCompleteSlider.rectTransform.sizeDelta.x;
@@ -152,13 +155,14 @@ public class Conveyor : MonoBehaviour {
                 // the level just finished.
                 int LevIndex = PlayerPrefs.GetInt("Level", 1) % LevelColors.Length;
  
-                CompleteSlider.color = LevelColors[Mathf.Clamp(LevIndex -1, 0,100)];
+                CompleteSlider.color = LevelColors[(LevIndex + LevelColors.Length - 1) % LevelColors.Length];
                 CurLevelCircle.color = LevelColors[(PlayerPrefs.GetInt("Level", 1) - 1) % LevelColors.Length];
                 NextLevelCircle.color = LevelColors[PlayerPrefs.GetInt("Level", 1) % LevelColors.Length];
 
                 CurLevelText.text = PlayerPrefs.GetInt("Level", 1) + "";
                 NextLevelText.text = (PlayerPrefs.GetInt("Level", 1) + 1).ToString();
                 levelScore = 0f;
+                committedScore = 0f;
                 curLevelMaxPoints = 500 + 100 * (PlayerPrefs.GetInt("Level", 1) - 1);
                 WhiteCompleteSlider.rectTransform.sizeDelta = new Vector2(0f, 11f);
                 CompleteSlider.rectTransform.sizeDelta = new Vector2(0f, 11f);
@@ -176,7 +180,8 @@ public class Conveyor : MonoBehaviour {
         float StartX = WhiteCompleteSlider.rectTransform.sizeDelta.x;
         float EndX = CompleteSlider.rectTransform.sizeDelta.x;
         // Takes the uncommitted level points back out of the score and saves the result.
-        GameControl.Score-= (int)levelScore;
+        GameControl.Score-= (int)(levelScore - committedScore);
+        levelScore = committedScore;
         PlayerPrefs.SetInt("Score", GameControl.Score);
         while (t < 1)
         {

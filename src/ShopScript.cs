@@ -114,7 +114,7 @@ public class ShopScript : MonoBehaviour {
                 if (CurScrollRT.name == "ScrollCakes") {
                     // Snaps to the nearest slot: x = -400 gives 2.58, rounded to slot 3 at -465.
                     int Num = Mathf.RoundToInt(((-CurScrollRT.anchoredPosition.x)/155));
-                    CurScrollRT.anchoredPosition = new Vector2(Mathf.Clamp(-Num * 155, -155 * 12, 0),0);
+                    CurScrollRT.anchoredPosition = new Vector2(Mathf.Clamp(-Num * 155, -155 * 11, 0),0);
                     for (int i = 0; i < PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1) - 2; i++) {
                         // The selection is saved only if the snapped slot is bought; slot 0 is
                         // open by default and is always accepted.
@@ -126,7 +126,7 @@ public class ShopScript : MonoBehaviour {
                     }
                 } else if (CurScrollRT.name == "ScrollTubes") {
                     int Num = Mathf.RoundToInt(((-CurScrollRT.anchoredPosition.x) / 155));
-                    CurScrollRT.anchoredPosition = new Vector2(Mathf.Clamp(-Num * 155, -155 * 8, 0), 0);
+                    CurScrollRT.anchoredPosition = new Vector2(Mathf.Clamp(-Num * 155, -155 * 7, 0), 0);
                     for (int i = 0; i < PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1)-2; i++) {
                         if (UnlockOrder[i] > CakesTotal || Num == 0) {
                             // Dispenser slot numbers are the item id minus CakesTotal minus 1.

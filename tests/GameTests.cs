@@ -176,13 +176,13 @@ public class GameTests
     }
 
     [Fact]
-    public void WhenTheContinueBarRunsOutTheLevelsUnsavedPointsAreTakenBack()
+    public void WhenTheContinueBarRunsOutThePointsAlreadyOnTheLevelBarAreKeptAndSaved()
     {
         Player.Start(("Score", 100));
         LoseAfterAStackOfFive();
         Assert.Equal(164, GameControl.Score);
         Assert.DoesNotContain("Continue", Player.Do("wait 8.5"));
-        Assert.Equal(100, GameControl.Score);
-        Assert.Equal(100, PlayerPrefs.GetInt("Score"));
+        Assert.Equal(164, GameControl.Score);
+        Assert.Equal(164, PlayerPrefs.GetInt("Score"));
     }
 }
