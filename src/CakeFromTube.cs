@@ -11,7 +11,7 @@ public class CakeFromTube : MonoBehaviour {
     [HideInInspector]
     public bool Crushed;
     public Sprite[] Powders= new Sprite[0];
-    MeshFilter CurMeshRenderer;
+    MeshFilter CurMeshFilter;
     Vector3 localPos;
     int CakeMeshInd;
     Transform ParentGO;
@@ -43,7 +43,7 @@ public class CakeFromTube : MonoBehaviour {
         rend.GetPropertyBlock(block);
         block.SetColor("_Color", Color.Lerp(ShopManager.CurCakeType.StartColor, ShopManager.CurCakeType.EndColor, t) );
         rend.SetPropertyBlock(block);
-        CurMeshRenderer = GetComponent<MeshFilter>();
+        CurMeshFilter = GetComponent<MeshFilter>();
         GetComponent<MeshFilter>().mesh = ShopManager.CakeMeshes[CakeMeshInd].CakeFromTube; ;
 
 
@@ -119,7 +119,7 @@ public class CakeFromTube : MonoBehaviour {
                 if (GameControl.GameCondition == 1)
                 {
                     // Swaps in the flat cake mesh and squashes Z to 0.7 to show the crush.
-                    CurMeshRenderer.sharedMesh=ShopManager.CakeMeshes[CakeMeshInd].Cake;
+                    CurMeshFilter.sharedMesh=ShopManager.CakeMeshes[CakeMeshInd].Cake;
                     transform.localScale = new Vector3(1.1f, 1.1f, 0.7f);
                         CameraShaker.Instance.ShakeOnce(8, 4, 0, 3);//not out and not crush right now
 

@@ -18,7 +18,7 @@ public class Tube : MonoBehaviour {
     public int CakesCount;
     public Camera cam;
     float spawnDelay = 1;
-    bool SpawnFewerCakes;
+    bool SpawnFeverCakes;
 
     public Rigidbody RB;
     bool Touching;
@@ -79,7 +79,7 @@ public class Tube : MonoBehaviour {
     void NewCake() {
         // A slow conveyor, or a slowdown recorded while stacking, switches to the fever cake
         // prefab.
-        if (Conveyor.ConveyorSpeed > 0.75f && !SpawnFewerCakes) {
+        if (Conveyor.ConveyorSpeed > 0.75f && !SpawnFeverCakes) {
             CurCake = Instantiate(CakePrefab, transform.position, CakePrefab.transform.rotation);
         } else {
             CurCake = Instantiate(FeverCakePrefab, transform.position, CakePrefab.transform.rotation);
@@ -95,7 +95,7 @@ public class Tube : MonoBehaviour {
             CurCakesCountForColor++;
             CakesCount++;
             if (Conveyor.ConveyorSpeed < 0.2f) {
-                SpawnFewerCakes = true;
+                SpawnFeverCakes = true;
             }
         } else if (coll.gameObject.name == "Cake_0") {
             if (coll.gameObject != CakeGO) {
@@ -127,7 +127,7 @@ public class Tube : MonoBehaviour {
             }
             GameControl.CakesCounter = 0;
             if (Conveyor.ConveyorSpeed < Conveyor.ConveyorMaxSpeed - 0.1f) {
-                SpawnFewerCakes = false;
+                SpawnFeverCakes = false;
             }
             ExitDefinet = true;
         }
