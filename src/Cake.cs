@@ -58,7 +58,7 @@ public class Cake : MonoBehaviour {
     /// <summary>
     /// Height of one stacked layer, used to line up the stack on a perfect.
     /// </summary>
-    float BCHieght=0.26f;
+    float BCHeight=0.26f;
     /// <summary>
     /// Holds only the first ten stacked cakes; later ones are not realigned.
     /// </summary>
@@ -70,8 +70,8 @@ public class Cake : MonoBehaviour {
         // screen.
         if (coll.name == "OutOfScreen")
         {
-            MissionsControl.CackesCountForEnd++;
-            if(MissionsControl.CackesCountForEnd>=MissionsControl.MaxCakesSpawnCount*2)
+            MissionsControl.CakesCountForEnd++;
+            if(MissionsControl.CakesCountForEnd>=MissionsControl.MaxCakesSpawnCount*2)
                 GameControl.GameCondition=2;
         }
         if (coll.tag == "Finish")
@@ -165,7 +165,7 @@ public class Cake : MonoBehaviour {
                                 if (CakesForPerfect[i] != null)
                                 {
                                     CakesForPerfect[i].rotation = transform.rotation;
-                                    CakesForPerfect[i].position = new Vector3(transform.position.x, transform.position.y + BCHieght * (i + 1), transform.position.z);
+                                    CakesForPerfect[i].position = new Vector3(transform.position.x, transform.position.y + BCHeight * (i + 1), transform.position.z);
                                 }
                    
                 }

@@ -31,7 +31,7 @@ public class CakeFromTube : MonoBehaviour {
 
         if (SceneManager.GetActiveScene().buildIndex == 14)
         {
-            CakeMeshInd = ShopManager.CurCakesFromTubeMeashes;
+            CakeMeshInd = ShopManager.CurCakesFromTubeMeshInd;
         }
         else
         {

@@ -169,7 +169,7 @@ public class Conveyor : MonoBehaviour {
                 Cam.GetComponent<GameControl>().StopCoroutine("ShowLevelCompleteBanner");
                 Cam.GetComponent<GameControl>().StartCoroutine("ShowLevelCompleteBanner", LevelColors[(PlayerPrefs.GetInt("Level", 1) - 2) % LevelColors.Length]);
 
-                StartCoroutine(ChangeBackGroundStaff());
+                StartCoroutine(ChangeBackGroundStuff());
 
             }
         }
@@ -197,7 +197,7 @@ public class Conveyor : MonoBehaviour {
        t = t > 1 ? 1 : t;      
        return value1+(value2 - value1)*(1 - (1 - t) * (1 - t) * (1 - t) * (1 - t));
     }
-    public IEnumerator ChangeBackGroundStaff()
+    public IEnumerator ChangeBackGroundStuff()
     {
         float t = 0;
         while(t < 1)

@@ -14,7 +14,7 @@ public class MissionsControl : MonoBehaviour
     public static float MissionCompleteScore = 0;
     public static int MissionScore = 0;
 
-    public static int CackesCountForEnd = 0;
+    public static int CakesCountForEnd = 0;
 
     public static int ExtraStopPerfectCounter;
 
@@ -35,7 +35,7 @@ public class MissionsControl : MonoBehaviour
     {
         ExtraStopPerfectCounter = ExtraStopPerfectCounter_;
 
-        CackesCountForEnd = 0;
+        CakesCountForEnd = 0;
         TaskType = TaskType_;
         CanStop = CanStop_;
         MissionCompleteScore = MissionCompleteScore_;

@@ -28,7 +28,7 @@ public class ShopManager : MonoBehaviour
     public static Color[] CapColors = new Color[6];
     
 
-    public static int CurCakesFromTubeMeashes;
+    public static int CurCakesFromTubeMeshInd;
 
     public void Awake()
     {
@@ -37,6 +37,6 @@ public class ShopManager : MonoBehaviour
         CurCakeType = CakesTypes[0];
         CakeMeshes = CakeMeshes_;
 
-        CurCakesFromTubeMeashes = (PlayerPrefs.GetInt("Level", 1) - 1) % 7;
+        CurCakesFromTubeMeshInd = (PlayerPrefs.GetInt("Level", 1) - 1) % 7;
     }
 }

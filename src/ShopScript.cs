@@ -145,17 +145,17 @@ public class ShopScript : MonoBehaviour {
             PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - ItemPrices[CurOpenCount - 2]);
             Coins.text = "" + PlayerPrefs.GetInt("Coins", 0);
             // Read before the counters are raised, so it indexes the item this purchase unlocks.
-            int CurOpekItem = PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1) - 2;
-            if (UnlockOrder[CurOpekItem] <= CakesTotal) {
-                PlayerPrefs.SetInt("CurCake", UnlockOrder[CurOpekItem]);
+            int CurOpenItem = PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1) - 2;
+            if (UnlockOrder[CurOpenItem] <= CakesTotal) {
+                PlayerPrefs.SetInt("CurCake", UnlockOrder[CurOpenItem]);
                 PlayerPrefs.SetInt("OpenCakes", PlayerPrefs.GetInt("OpenCakes", 1) + 1);
                 // The new design is selected at once and the list slides to it; its icon changes
                 // once the slide ends.
-                StartCoroutine(MoveScrollToObj(AllCakes, -155 * (UnlockOrder[CurOpekItem] - 1), CurOpekItem));
+                StartCoroutine(MoveScrollToObj(AllCakes, -155 * (UnlockOrder[CurOpenItem] - 1), CurOpenItem));
             } else {
-                PlayerPrefs.SetInt("CurTube", UnlockOrder[CurOpekItem] - CakesTotal);
+                PlayerPrefs.SetInt("CurTube", UnlockOrder[CurOpenItem] - CakesTotal);
                 PlayerPrefs.SetInt("OpenTubes", PlayerPrefs.GetInt("OpenTubes", 1) + 1);
-                StartCoroutine(MoveScrollToObj(AllTubes, -155 * (UnlockOrder[CurOpekItem] - (CakesTotal+1)), CurOpekItem));
+                StartCoroutine(MoveScrollToObj(AllTubes, -155 * (UnlockOrder[CurOpenItem] - (CakesTotal+1)), CurOpenItem));
             }
             // Checked after the increment so the buttons hide as soon as the final item is bought.
             if (PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1) >= 20) {
@@ -169,12 +169,12 @@ public class ShopScript : MonoBehaviour {
         }
     }
 
-    public IEnumerator MoveScrollToObj(RectTransform ScrollebleObj, float ToXpos, int CurItemInd) {
+    public IEnumerator MoveScrollToObj(RectTransform ScrollableObj, float ToXpos, int CurItemInd) {
         float t = 0;
-        float StartX = ScrollebleObj.anchoredPosition.x;
+        float StartX = ScrollableObj.anchoredPosition.x;
         // t advances in seconds, so the slide takes about one second.
         while (t < 1) {
-            ScrollebleObj.anchoredPosition = new Vector2(easeInOutQuad(StartX, ToXpos, t), 0);
+            ScrollableObj.anchoredPosition = new Vector2(easeInOutQuad(StartX, ToXpos, t), 0);
             t += Time.deltaTime;
             yield return null;
         }

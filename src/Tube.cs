@@ -24,7 +24,7 @@ public class Tube : MonoBehaviour {
     bool Touching;
 
     GameObject CakeGO;
-    bool ExitDefinet;
+    bool ExitDefined;
 
     public Texture[] TubesTextures = new Texture[0];
 
@@ -102,9 +102,9 @@ public class Tube : MonoBehaviour {
                 // A base cake counts only when it arrives from the left, and CakeGO keeps the same
                 // base from triggering a second spawn.
                 if (coll.gameObject.transform.position.x < transform.position.x) {
-                    ShopManager.CurCakesFromTubeMeashes = coll.GetComponent<Cake>().CakeMeshInd;
+                    ShopManager.CurCakesFromTubeMeshInd = coll.GetComponent<Cake>().CakeMeshInd;
                     CakeGO = coll.gameObject;
-                    ExitDefinet = false;
+                    ExitDefined = false;
                     ConveyorGO.GetComponent<Conveyor>().CallSpawn();
                 }
             }
@@ -115,9 +115,9 @@ public class Tube : MonoBehaviour {
         if (coll.gameObject.tag == "Cake" && coll.gameObject.name != "Cake_0") {
             CakesCount--;
         } 
-        // ExitDefinet makes a base cake's exit take effect once, ending the stack: counters reset,
+        // ExitDefined makes a base cake's exit take effect once, ending the stack: counters reset,
         // the line is scored and the perfect streak breaks if the stack fell short.
-        if (coll.gameObject.name == "Cake_0" && !ExitDefinet) {
+        if (coll.gameObject.name == "Cake_0" && !ExitDefined) {
             CurCakesCountForColor = 0;
             if (GameControl.GameCondition == 1) {
                 ConveyorGO.GetComponent<Conveyor>().StartCoroutine("ScoreLine");
@@ -129,7 +129,7 @@ public class Tube : MonoBehaviour {
             if (Conveyor.ConveyorSpeed < Conveyor.ConveyorMaxSpeed - 0.1f) {
                 SpawnFeverCakes = false;
             }
-            ExitDefinet = true;
+            ExitDefined = true;
         }
     }
 
