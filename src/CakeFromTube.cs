@@ -44,7 +44,7 @@ public class CakeFromTube : MonoBehaviour {
         block.SetColor("_Color", Color.Lerp(ShopManager.CurCakeType.StartColor, ShopManager.CurCakeType.EndColor, t) );
         rend.SetPropertyBlock(block);
         CurMeshFilter = GetComponent<MeshFilter>();
-        GetComponent<MeshFilter>().mesh = ShopManager.CakeMeshes[CakeMeshInd].CakeFromTube; ;
+        GetComponent<MeshFilter>().mesh = ShopManager.CakeMeshes[CakeMeshInd].CakeFromTube;
 
 
         rend = transform.Find("Cap").GetComponent<Renderer>();

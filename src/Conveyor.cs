@@ -85,9 +85,9 @@ public class Conveyor : MonoBehaviour {
                 Color Col;
                 // Below 0.1 the color fades back toward white as speed nears 0.01.
                 if (ConveyorSpeed < 0.1f)
-                    Col = Color.Lerp(new Color(1, 1, 1, 1), FCol, (ConveyorSpeed - 0.01f) * 10f);
+                    Col = Color.Lerp(Color.white, FCol, (ConveyorSpeed - 0.01f) * 10f);
                 else
-                    Col = Color.Lerp(FCol, new Color(1, 1, 1, 1), ConveyorSpeed / ConveyorMaxSpeed);
+                    Col = Color.Lerp(FCol, Color.white, ConveyorSpeed / ConveyorMaxSpeed);
                 Cam.backgroundColor = Col;
             }
         }

@@ -46,7 +46,7 @@ public class ShopScript : MonoBehaviour {
     void Start () {
         Coins.text = ""+PlayerPrefs.GetInt("Coins", 0);
         // Both counters default to 1, the design that is open without buying.
-        OpenCakes.text = "" + PlayerPrefs.GetInt("OpenCakes", 1) + " / 12";
+        OpenCakes.text = "" + PlayerPrefs.GetInt("OpenCakes", 1) + " / " + CakesTotal;
         OpenTubes.text = "" + PlayerPrefs.GetInt("OpenTubes", 1) + " / 8";
         CurOpenCount = PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1);
         // At 20 every item is open, so no price is shown and both buy buttons are hidden.
@@ -164,7 +164,7 @@ public class ShopScript : MonoBehaviour {
             }
             CurOpenCount = PlayerPrefs.GetInt("OpenCakes", 1) + PlayerPrefs.GetInt("OpenTubes", 1);
             UpgPrice.text = ""+ItemPrices[CurOpenCount - 2];
-            OpenCakes.text = "" + PlayerPrefs.GetInt("OpenCakes", 1) + " / 12";
+            OpenCakes.text = "" + PlayerPrefs.GetInt("OpenCakes", 1) + " / " + CakesTotal;
             OpenTubes.text = "" + PlayerPrefs.GetInt("OpenTubes", 1) + " / 8";
         }
     }
